@@ -37,6 +37,9 @@ namespace LorletoServerApi
         string Text { get; set; }
         string Title { get; set; }
     }
+    public interface IMyTransmissionTemplate : IMyTransTemplate, com.igetui.api.openservice.ITemplate
+    {
+    }
     public interface IMyTransTemplate : com.igetui.api.openservice.ITemplate
     {
         string TransmissionContent { get; set; }

@@ -28,5 +28,10 @@ namespace com.igetui.api.openservice.igetui
         {
             return response;
         }
+
+        public void setResponse(Dictionary<string, object> response)
+        {
+            this.response = response;
+        }
     }
 }
