@@ -105,9 +105,6 @@ namespace Apache.NMS.ActiveMQ
             }
         }
 
-        /// <summary>
-        /// Returns once the broker has taken the message, or throws its error.
-        /// </summary>
         internal void Send(string destination, IMessage message, MsgDeliveryMode mode)
         {
             var headers = new Dictionary<string, string>();
@@ -117,6 +114,21 @@ namespace Apache.NMS.ActiveMQ
             }
             headers["destination"] = destination;
             headers["persistent"] = mode == MsgDeliveryMode.Persistent ? "true" : "false";
+            Request("SEND", headers, (message as ITextMessage)?.Text ?? "");
+        }
+
+        internal void Subscribe(string destination, MessageConsumer consumer)
+        {
+            string id = Interlocked.Increment(ref lastId).ToString();
+            consumers[id] = consumer;
+            Request("SUBSCRIBE", new Dictionary<string, string> { { "id", id }, { "destination", destination }, { "ack", "auto" } }, "");
+        }
+
+        /// <summary>
+        /// Writes a frame with a receipt and returns once the broker has taken it, or throws its error.
+        /// </summary>
+        private void Request(string command, Dictionary<string, string> headers, string body)
+        {
             string receipt = Interlocked.Increment(ref lastId).ToString();
             headers["receipt"] = receipt;
             var taken = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -124,19 +136,9 @@ namespace Apache.NMS.ActiveMQ
             lock (writeLock)
             {
                 if (closed) throw new InvalidOperationException("The connection is closed.");
-                Write("SEND", headers, (message as ITextMessage)?.Text ?? "");
+                Write(command, headers, body);
             }
             taken.Task.WaitAsync(TimeSpan.FromSeconds(30)).GetAwaiter().GetResult();
-        }
-
-        internal void Subscribe(string destination, MessageConsumer consumer)
-        {
-            string id = Interlocked.Increment(ref lastId).ToString();
-            consumers[id] = consumer;
-            lock (writeLock)
-            {
-                Write("SUBSCRIBE", new Dictionary<string, string> { { "id", id }, { "destination", destination }, { "ack", "auto" } }, "");
-            }
         }
 
         private void Receive(Stream input)
@@ -312,7 +314,8 @@ namespace Apache.NMS.ActiveMQ
     }
 
     /// <summary>
-    /// Subscribes when its first listener is added, so that no message arrives with none to take it.
+    /// Subscribes when its first listener is added, and returns once the broker has the
+    /// subscription, so that no message arrives with none to take it.
     /// </summary>
     class MessageConsumer : IMessageConsumer
     {
