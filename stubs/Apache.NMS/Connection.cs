@@ -164,8 +164,9 @@ namespace Apache.NMS.ActiveMQ
                     }
                 }
             }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
+            catch (Exception e)
             {
+                // Close disposes the socket under this thread; whatever the read throws then ends it.
                 failure = e;
             }
             foreach (var id in receipts.Keys)
