@@ -33,9 +33,18 @@ namespace BackEnd.Tests
             process = Process.Start(start);
             process.OutputDataReceived += (sender, e) => { if (e.Data != null) Lines.Enqueue(e.Data); };
             process.BeginOutputReadLine();
+            Line(line => line.StartsWith("listening"));
+        }
+
+        /// <summary>
+        /// The first printed line that matches, waiting for it, since the output is read on another thread.
+        /// </summary>
+        public string Line(Func<string, bool> match)
+        {
             var watch = Stopwatch.StartNew();
-            while (!Lines.Any(line => line.StartsWith("listening")) && watch.Elapsed.TotalSeconds < 30)
+            while (!Lines.Any(match) && watch.Elapsed.TotalSeconds < 30)
                 System.Threading.Thread.Sleep(50);
+            return Lines.FirstOrDefault(match);
         }
 
         public ILorletoServerApi Api(string masterSecret = "secret")
@@ -75,7 +84,7 @@ namespace BackEnd.Tests
             Assert.Equal("online", (string)reply["status"]);
             string taskId = (string)reply["taskId"];
             Assert.False(string.IsNullOrEmpty(taskId));
-            string request = service.Lines.Single(l => l.Contains(taskId)).Split(" -> ")[0];
+            string request = service.Line(l => l.Contains(taskId)).Split(" -> ")[0];
             var data = JsonNode.Parse(request.Substring(request.IndexOf(' ')))["message"]["Data"];
             Assert.Equal("", (string)data["Logo"]);
             Assert.Equal("", (string)data["LogoURL"]);
