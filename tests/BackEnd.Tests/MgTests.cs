@@ -53,6 +53,21 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void ListenerStartsAgainAfterAFailedStart()
+        {
+            string queue = "Test_" + Guid.NewGuid().ToString("N");
+            var arrived = new BlockingCollection<IMessage>();
+            var listener = new MG.Core.Mipf.MgMethod();
+            listener.Listener += message => arrived.Add(message);
+            // The broker refuses a queue without a name.
+            Assert.ThrowsAny<Exception>(() => listener.StartListener(""));
+            listener.StartListener(queue);
+            connections.Add(listener.connection);
+            Assert.True(new MG.Core.Edc.MgMethod().SendMg("again", queue).IsSuccess);
+            Assert.Equal("again", Text(Next(arrived, message => true)));
+        }
+
+        [Fact]
         public void NoticesFromEdcAndDpisReachTheDpisListener()
         {
             var arrived = new BlockingCollection<ChangeMgModel>();

@@ -36,11 +36,21 @@ namespace MG.Core.Dpis
             {
                 IConnectionFactory factory = new ConnectionFactory(Common.MgConnection.GetConnectString());
                 connection = factory.CreateConnection();
-                connection.ClientId = Guid.NewGuid().ToString();
-                connection.Start();
-                ISession session = connection.CreateSession();
-                consumer = session.CreateConsumer(new ActiveMQQueue(Common.MgName.EdcDataChange));
-                consumer.Listener += new MessageListener(consumer_Listener);
+                try
+                {
+                    connection.ClientId = Guid.NewGuid().ToString();
+                    connection.Start();
+                    ISession session = connection.CreateSession();
+                    consumer = session.CreateConsumer(new ActiveMQQueue(Common.MgName.EdcDataChange));
+                    consumer.Listener += new MessageListener(consumer_Listener);
+                }
+                catch
+                {
+                    // Closes the half-open connection, so that the next call sets it up again.
+                    connection.Close();
+                    connection = null;
+                    throw;
+                }
             }
         }
         /// <summary>

@@ -35,7 +35,7 @@ namespace MG.Core.Mipf
             }
         }
         /// <summary>
-        /// Only the first call opens a connection; later calls with another queue name do nothing.
+        /// Only the first call that succeeds opens a connection; later calls with another queue name do nothing.
         /// </summary>
         public void StartListener(string mgname)
         {
@@ -43,13 +43,23 @@ namespace MG.Core.Mipf
             {
                 IConnectionFactory factory = new ConnectionFactory(Common.MgConnection.GetConnectString());
                 connection = factory.CreateConnection();
-                // A fresh client id per connection, so two listeners in one process never share an
-                // id.
-                connection.ClientId = Guid.NewGuid().ToString();
-                connection.Start();
-                ISession session = connection.CreateSession();
-                consumer = session.CreateConsumer(new ActiveMQQueue(mgname));
-                consumer.Listener += new MessageListener(consumer_Listener);
+                try
+                {
+                    // A fresh client id per connection, so two listeners in one process never share an
+                    // id.
+                    connection.ClientId = Guid.NewGuid().ToString();
+                    connection.Start();
+                    ISession session = connection.CreateSession();
+                    consumer = session.CreateConsumer(new ActiveMQQueue(mgname));
+                    consumer.Listener += new MessageListener(consumer_Listener);
+                }
+                catch
+                {
+                    // Closes the half-open connection, so that the next call sets it up again.
+                    connection.Close();
+                    connection = null;
+                    throw;
+                }
             }
         }
         void consumer_Listener(IMessage message)
