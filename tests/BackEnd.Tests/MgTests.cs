@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using Apache.NMS;
 using Apache.NMS.ActiveMQ;
 using Apache.NMS.ActiveMQ.Commands;
@@ -65,6 +67,14 @@ namespace BackEnd.Tests
             connections.Add(listener.connection);
             Assert.True(new MG.Core.Edc.MgMethod().SendMg("again", queue).IsSuccess);
             Assert.Equal("again", Text(Next(arrived, message => true)));
+        }
+
+        [Fact]
+        public void WithMqOffSendsSucceedWithoutABroker()
+        {
+            using var process = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "MgOff.dll")) { RedirectStandardOutput = true });
+            Assert.Equal("True \nTrue \n", process.StandardOutput.ReadToEnd());
+            process.WaitForExit();
         }
 
         [Fact]

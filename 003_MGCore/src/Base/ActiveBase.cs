@@ -8,7 +8,7 @@ using System;
 namespace MG.Core.Base
 {
     /// <summary>
-    /// All instances share one static connection and session, created once per process.
+    /// All instances share one static connection and session, created once per process when MQ is on.
     /// </summary>
     public class ActiveBase
     {
@@ -16,10 +16,12 @@ namespace MG.Core.Base
         static IConnection connection;
         static ISession session;
         /// <summary>
-        /// A failure to connect here leaves the type unusable for the life of the process.
+        /// With MQ off it connects to nothing. A failure to connect here leaves the type unusable for
+        /// the life of the process.
         /// </summary>
         static ActiveBase()
         {
+            if (!MgConnection.UseMq) return;
             factory = new ConnectionFactory(MgConnection.GetConnectString());
             if (connection == null)
             {
