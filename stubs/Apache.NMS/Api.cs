@@ -1,5 +1,6 @@
 // Replacement for the Apache NMS client API (Apache.NMS, Apache.NMS.ActiveMQ), which NuGet does not
 // serve here: the members that MG.Core calls, speaking STOMP 1.1 over TCP to an ActiveMQ broker.
+using System;
 using System.Collections.Generic;
 
 namespace Apache.NMS
@@ -39,7 +40,7 @@ namespace Apache.NMS
     {
     }
 
-    public interface IMessageProducer
+    public interface IMessageProducer : IDisposable
     {
         MsgDeliveryMode DeliveryMode { get; set; }
         ITextMessage CreateTextMessage();

@@ -312,6 +312,13 @@ namespace Apache.NMS.ActiveMQ
         {
             connection.Send(destination, message, DeliveryMode);
         }
+
+        /// <summary>
+        /// STOMP keeps no producer at the broker, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>

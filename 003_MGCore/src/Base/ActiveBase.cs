@@ -44,20 +44,28 @@ namespace MG.Core.Base
             try
             {
                 if (!MgConnection.UseMq) return;
-                IMessageProducer producer;
-                if (isTopic)
+                // The one session is shared by every sender, and a session takes one thread at a time.
+                lock (session)
                 {
-                    producer = session.CreateProducer(new ActiveMQTopic(queryname));
+                    IMessageProducer producer;
+                    if (isTopic)
+                    {
+                        producer = session.CreateProducer(new ActiveMQTopic(queryname));
+                    }
+                    else
+                    {
+                        producer = session.CreateProducer(new ActiveMQQueue(queryname));
+                    }
+                    // Closed after the message, so that no producer is left open at the broker.
+                    using (producer)
+                    {
+                        ITextMessage textMessage = producer.CreateTextMessage();
+                        //设置是否持久化
+                        producer.DeliveryMode = MsgDeliveryMode.Persistent;
+                        textMessage.Text = text;
+                        producer.Send(textMessage);
+                    }
                 }
-                else
-                {
-                    producer = session.CreateProducer(new ActiveMQQueue(queryname));
-                }
-                ITextMessage textMessage = producer.CreateTextMessage();
-                //设置是否持久化
-                producer.DeliveryMode = MsgDeliveryMode.Persistent;
-                textMessage.Text = text;
-                producer.Send(textMessage);
             }
             catch (Exception ex)
             {
@@ -76,26 +84,34 @@ namespace MG.Core.Base
             try
             {
                 if (!MgConnection.UseMq) return;
-                IMessageProducer producer;
-                if (isTopic)
+                // The one session is shared by every sender, and a session takes one thread at a time.
+                lock (session)
                 {
-                    producer = session.CreateProducer(new ActiveMQTopic(queryname));
+                    IMessageProducer producer;
+                    if (isTopic)
+                    {
+                        producer = session.CreateProducer(new ActiveMQTopic(queryname));
+                    }
+                    else
+                    {
+                        producer = session.CreateProducer(new ActiveMQQueue(queryname));
+                    }
+                    // Closed after the message, so that no producer is left open at the broker.
+                    using (producer)
+                    {
+                        ITextMessage textMessage = producer.CreateTextMessage();
+                        //设置是否持久化
+                        producer.DeliveryMode = MsgDeliveryMode.Persistent;
+                        textMessage.Properties["PatientId"] = body.PatientId;
+                        textMessage.Properties["DataId"] = body.DataId;
+                        textMessage.Properties["MongoId"] = body.MongoId;
+                        textMessage.Properties["ProjectId"] = body.ProjectId;
+                        // A null SystemType goes out as "0", and the enum has no member with that value.
+                        textMessage.Properties["SystemType"] = body.SystemType == null ? "0" : Convert.ToInt32(body.SystemType).ToString();
+                        textMessage.Text = body.Text;
+                        producer.Send(textMessage);
+                    }
                 }
-                else
-                {
-                    producer = session.CreateProducer(new ActiveMQQueue(queryname));
-                }
-                ITextMessage textMessage = producer.CreateTextMessage();
-                //设置是否持久化
-                producer.DeliveryMode = MsgDeliveryMode.Persistent;
-                textMessage.Properties["PatientId"] = body.PatientId;
-                textMessage.Properties["DataId"] = body.DataId;
-                textMessage.Properties["MongoId"] = body.MongoId;
-                textMessage.Properties["ProjectId"] = body.ProjectId;
-                // A null SystemType goes out as "0", and the enum has no member with that value.
-                textMessage.Properties["SystemType"] = body.SystemType == null ? "0" : Convert.ToInt32(body.SystemType).ToString();
-                textMessage.Text = body.Text;
-                producer.Send(textMessage);
             }
             catch (Exception ex)
             {
