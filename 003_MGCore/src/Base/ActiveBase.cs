@@ -8,7 +8,8 @@ using System;
 namespace MG.Core.Base
 {
     /// <summary>
-    /// All instances share one static connection and session, created once per process when MQ is on.
+    /// All instances share one static connection and session, created once per process when MQ is
+    /// on.
     /// </summary>
     public class ActiveBase
     {

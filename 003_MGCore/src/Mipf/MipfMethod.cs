@@ -35,7 +35,8 @@ namespace MG.Core.Mipf
             }
         }
         /// <summary>
-        /// Only the first call that succeeds opens a connection; later calls with another queue name do nothing.
+        /// Only the first call that succeeds opens a connection; later calls with another queue name
+        /// do nothing.
         /// </summary>
         public void StartListener(string mgname)
         {
