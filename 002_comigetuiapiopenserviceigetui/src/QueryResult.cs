@@ -10,7 +10,7 @@ namespace com.igetui.api.openservice.igetui
     {
         private Dictionary<string, object> response;
 
-        #region IQueryResult m
+        #region IQueryResult members
 
         public Dictionary<string, object> getResponse()
         {
